@@ -1,0 +1,24 @@
+using Assets;
+using TMPro;
+using UnityEngine;
+
+public class RoundScript : MonoBehaviour
+{
+    TextMeshProUGUI RoundText;
+
+    void Awake()
+    {
+        var canvas = transform.Find("Canvas");
+
+        var roundNumber = canvas.transform.Find("RoundText");
+
+        RoundText = roundNumber.GetComponent<TextMeshProUGUI>();
+        // Blank until the first SetRound call.
+        RoundText.text = "";
+    }
+
+    public void SetRound(int round)
+    {
+        RoundText.text = round.ToString();
+    }
+}
