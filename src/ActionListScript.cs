@@ -1,4 +1,4 @@
-using Battle;
+using static Battle;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,7 @@
 using UnityEngine.UI;
 using UnityEngine;
 using System.Collections;
-using Battle;
+using static Battle;
 
 /// <summary>
 /// One action card: an image, a glow frame drawn by a shader, and an overlay icon for locked or

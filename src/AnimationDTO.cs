@@ -1,4 +1,4 @@
-using Battle;
+using static Battle;
 
 /// <summary>
 /// Input for one animation: the action, the actor and an optional target cell.

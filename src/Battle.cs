@@ -131,7 +131,7 @@ public class Battle
         {
             BattleLogEvent lastEvent = LogEvents.Last();
 
-            if (lastEvent.PrimaryCode == BattleLogEvent.PrimaryCodes.StartBattle)
+            if (lastEvent.PrimaryCode == BattleLogEvent.PrimaryCodes.BattleStart)
             {
                 LogEvents.Add(BattleLogEvent.GetStartRoundEvent(ActionRandom.Seed, 1));
                 return;

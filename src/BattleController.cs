@@ -1,3 +1,4 @@
+using Assets;
 using System.Linq;
 using TMPro;
 using UnityEngine;

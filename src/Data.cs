@@ -45,62 +45,62 @@ public class Data
 		
 		var moveTemplate = new ActionTemplate(
 			id: 2, name: "Перемещение", 
-			ActionSlot.Move, ActionTarget.FreePositionSelfSide, cost: 10, "Move", "Move/Simple");
+			ActionSlot.Move, ActionTarget.FreePositionSelfSide, stamina: 10, "Action/Move", "Move/Simple");
 		moveTemplate.Effects.Add(
-			new ActionTemplate.TemplateMoveEffect(extraHits: 0)
+			new ActionTemplate.TemplateMoveEffect(order: 0)
 		);
 		templates.Add(moveTemplate.Id, moveTemplate);
 		
 		var restTemplate = new ActionTemplate(
 			id: 1, name: "Отдых",
-			ActionSlot.Rest, ActionTarget.Self, cost: 0, "Action/Rest", "Rest/Simple");
+			ActionSlot.Rest, ActionTarget.Self, stamina: 0, "Action/Rest", "Rest/Simple");
 		restTemplate.Effects.Add(
 			new ActionTemplate.TemplateRestoreEffect(stat: UnitStat.Stamina, area: Area.Target, value: 40, 
-				chancePercent: 0f, inOver: false, extraModifier: 1f, extraHits: 0)
+				modifier: 0f, inOver: false, extraTargetModifier: 1f, order: 0)
 		);
 		templates.Add(restTemplate.Id, restTemplate);
 		
 		var dodgeTemplate = new ActionTemplate(
 			id: 3, name: "Уклонение",
-			ActionSlot.Dodge, ActionTarget.Self, cost: 0, "Action/Dodge", "Dodge/Simple");
+			ActionSlot.Dodge, ActionTarget.Self, stamina: 0, "Action/Dodge", "Dodge/Simple");
 		dodgeTemplate.Effects.Add(
 			new ActionTemplate.TemplateBuffEffect(
-				new DodgeBuff.DodgeTemplate(priority: 1, ReductionPercent: 0f, ChancePercent: 50), 
-				Area.Target, extraHits: 0)
+				new DodgeBuff.DodgeTemplate(duration: 1, chanceModifier: 0f, chanceValue: 50), 
+				Area.Target, order: 0)
 		);
 		templates.Add(dodgeTemplate.Id, dodgeTemplate);
 		
 		
 		var swordStrikeTemplate = new ActionTemplate(
 			id: 11, name: "Удар мечом",
-			ActionSlot.SwordStrike, ActionTarget.FirstLineEnemy, cost: 40, "Action/SwordStrike", "SwordStrike/Simple");
+			ActionSlot.SwordStrike, ActionTarget.FirstLineEnemy, stamina: 40, "Action/SwordStrike", "SwordStrike/Simple");
 		swordStrikeTemplate.Effects.Add(
 			new ActionTemplate.TemplateDamageEffect(
-					damageType: DamageTypes.Slashing, damage: 0, amplifierModifier: 1.2f,
-					Area.Target, Delivery.Strike, extraHits: 0)
+					damageType: DamageTypes.Slashing, value: 0, modifier: 1.2f,
+					Area.Target, Delivery.Strike, order: 0)
 		);
 		templates.Add(swordStrikeTemplate.Id, swordStrikeTemplate);
 		
 		var swordParryTemplate = new ActionTemplate(
 			id: 13, name:"Парирование", 
-			ActionSlot.SwordParry, ActionTarget.Self, cost: 10, "Action/Parry", "Dodge/Simple");
+			ActionSlot.SwordParry, ActionTarget.Self, stamina: 10, "Action/Parry", "Dodge/Simple");
 		swordParryTemplate.Effects.Add(
 			new ActionTemplate.TemplateBuffEffect(
-				new ParryBuff.ParryTemplate(DamageTypes.Slashing, power: 1f, 
-					priority: 0, ReductionPercent: 0f, ChancePercent: 50,
-					maxHits: 1), 
-				Area.Target, extraHits: 0)
+				new ParryBuff.ParryTemplate(DamageTypes.Slashing, powerModifier: 1f, 
+					powerValue: 0, chanceModifier: 0f, chanceValue: 50,
+					duration: 1), 
+				Area.Target, order: 0)
 		);
 		templates.Add(swordParryTemplate.Id, swordParryTemplate);
 		
 		// This template is built but never added to the table, so id 121 cannot be looked up.
 		var throwingJarTemplate = new ActionTemplate(
 			id: 121, name:"Простой бросок банки", 
-			ActionSlot.ThrowingJar, ActionTarget.AnyEnemy, cost: 15, "", "SwordStrike/Simple");
+			ActionSlot.ThrowingJar, ActionTarget.AnyEnemy, stamina: 15, "", "SwordStrike/Simple");
 		throwingJarTemplate.Effects.Add(
 			new ActionTemplate.TemplateDamageEffect(
-				damageType: DamageTypes.Slashing, damage: 0, amplifierModifier: 1f,
-				Area.TargetAndNear, Delivery.Projectile, extraHits: 0)
+				damageType: DamageTypes.Slashing, value: 0, modifier: 1f,
+				Area.TargetAndNear, Delivery.Projectile, order: 0)
 			{
 				Inheritable = true
 			}
@@ -109,16 +109,16 @@ public class Data
 		// Two effects apply in order: scaled slashing damage, then a flat 40 energy.
 		var swordStrikeChargeTemplate = new ActionTemplate(
 			id: 11001, name: "Заряженный удар мечом",
-			ActionSlot.SwordStrike, ActionTarget.FirstLineEnemy, cost: 45, "", "SwordStrike/ChargeStrike");
+			ActionSlot.SwordStrike, ActionTarget.FirstLineEnemy, stamina: 45, "", "SwordStrike/ChargeStrike");
 		swordStrikeChargeTemplate.Effects.Add(
 			new ActionTemplate.TemplateDamageEffect(
-				damageType: DamageTypes.Slashing, damage: 0, amplifierModifier: 1.1f,
-				Area.Target, Delivery.Strike, extraHits: 0)
+				damageType: DamageTypes.Slashing, value: 0, modifier: 1.1f,
+				Area.Target, Delivery.Strike, order: 0)
 		);
 		swordStrikeChargeTemplate.Effects.Add(
 			new ActionTemplate.TemplateDamageEffect(
-				damageType: DamageTypes.Energy, damage: 40, amplifierModifier: 1f,
-				Area.Target, Delivery.Strike, extraHits: 0)
+				damageType: DamageTypes.Energy, value: 40, modifier: 1f,
+				Area.Target, Delivery.Strike, order: 0)
 		);
 		templates.Add(swordStrikeChargeTemplate.Id, swordStrikeChargeTemplate);
 		
@@ -126,28 +126,28 @@ public class Data
 		// Two separate piercing hits, 40 then 20, each evaded or resisted on its own.
 		var AnimalBiteTemplate = new ActionTemplate(
 			id: 2011001, name: "Укус мухи",
-			ActionSlot.Mob, ActionTarget.FirstLineEnemy, cost: 30, "Action/AnimalBite", "SwordStrike/AnimalBite");
+			ActionSlot.Mob, ActionTarget.FirstLineEnemy, stamina: 30, "Action/AnimalBite", "SwordStrike/AnimalBite");
 		AnimalBiteTemplate.Effects.Add(
 			new ActionTemplate.TemplateDamageEffect(
-				damageType: DamageTypes.Piercing, damage: 40, amplifierModifier: 1f, 
-				Area.Target, Delivery.Strike, extraHits: 0)
+				damageType: DamageTypes.Piercing, value: 40, modifier: 1f, 
+				Area.Target, Delivery.Strike, order: 0)
 		);
 		AnimalBiteTemplate.Effects.Add(
 			new ActionTemplate.TemplateDamageEffect(
-				damageType: DamageTypes.Piercing, damage: 20, amplifierModifier: 1f, 
-				Area.Target, Delivery.Strike, extraHits: 0)
+				damageType: DamageTypes.Piercing, value: 20, modifier: 1f, 
+				Area.Target, Delivery.Strike, order: 0)
 		);
 		templates.Add(AnimalBiteTemplate.Id, AnimalBiteTemplate);
 		
 		var AnimalPoisonBiteTemplate = new ActionTemplate(
 			id: 2011002, name: "Ядовитый укус",
-			ActionSlot.Mob, ActionTarget.AnyEnemy, cost: 40, "Action/AnimalPoisonBite", "SwordStrike/PoisonBite");
+			ActionSlot.Mob, ActionTarget.AnyEnemy, stamina: 40, "Action/AnimalPoisonBite", "SwordStrike/PoisonBite");
 		// A poison hit turns into a debuff on the target (see Unit.TakeDamage) instead of
 		// immediate damage.
 		AnimalPoisonBiteTemplate.Effects.Add(
 			new ActionTemplate.TemplateDamageEffect(
-				damageType: DamageTypes.Poison, damage: 50, amplifierModifier: 1f, 
-				Area.Target, Delivery.Projectile, extraHits: 0)
+				damageType: DamageTypes.Poison, value: 50, modifier: 1f, 
+				Area.Target, Delivery.Projectile, order: 0)
 		);
 		templates.Add(AnimalPoisonBiteTemplate.Id, AnimalPoisonBiteTemplate);
 		return templates;

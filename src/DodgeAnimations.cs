@@ -1,3 +1,4 @@
+using Assets;
 using System.Collections;
 using UnityEngine;
 

@@ -1,18 +1,6 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-public enum EdgeType
-{
-    Left,
-    Right,
-    Top,
-    Bottom,
-    TopRight,
-    TopLeft,
-    BottomRight,
-    BottomLeft
-}
-
 /// <summary>
 /// Moves the main camera while the pointer is over this edge region. It uses its own fixed bounds,
 /// separate from the zoom-based bounds in CameraDragHandler.

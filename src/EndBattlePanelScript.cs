@@ -42,7 +42,7 @@ public class EndBattlePanelScript : MonoBehaviour
                 ResultImage.sprite = Images.GetSprite("Icon/WinText");
                 break;
             }
-            case Battle.BattleEndResult.LoseLeft:
+            case Battle.BattleEndResult.WinRight:
             // A draw shows the same picture as a loss.
             case Battle.BattleEndResult.Draw: {
                 ResultImage.sprite = Images.GetSprite("Icon/LoseText");

@@ -96,8 +96,9 @@ public class GlobalMapMainScript : MonoBehaviour
     void Start()
     {
         CloseAllPanels();
-        // Starts a new game on every scene load, before the time and player info below are read.
-        UserData.StartGame("Милана", Sex.Female, Class.Knight);
+        // Starts a new game only when none is running, before the time and player info below are read.
+        if (UserData.MainPlayer == null)
+            UserData.StartGame("Милана", Sex.Female, Class.Knight);
         SetStartTime();
         UpdatePlayerInfo();
         StartCoroutine(AfterAllStarts());

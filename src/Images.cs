@@ -40,6 +40,7 @@ public class Images : MonoBehaviour
         ActionImages.Add("Rest", Resources.Load<Sprite>("Images/Actions/Rest"));
         ActionImages.Add("AnimalBite", Resources.Load<Sprite>("Images/Actions/AnimalBite"));
         ActionImages.Add("AnimalPoisonBite", Resources.Load<Sprite>("Images/Actions/AnimalPoisonBite"));
+        ActionImages.Add("Move", Resources.Load<Sprite>("Images/Actions/Move"));
 
         UnitImages = new Dictionary<string, Sprite>();
         UnitImages.Add("Insect/Wasp", Resources.Load<Sprite>("Images/Units/Insects/Wasp"));
@@ -106,6 +107,8 @@ public class Images : MonoBehaviour
                 return ActionImages["AnimalBite"];
             case "Action/AnimalPoisonBite":
                 return ActionImages["AnimalPoisonBite"];
+            case "Action/Move":
+                return ActionImages["Move"];
 
             case "Unit/Insect/Wasp":
                 return UnitImages["Insect/Wasp"];

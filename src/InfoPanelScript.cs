@@ -1,9 +1,7 @@
-using Assets.MegaScript.Scripts.GameObjects.Skills.Unit;
 using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static Assets.MegaScript.Scripts.Core.Battle;
 
 /// <summary>
 /// Shows one selected unit's stats, damage and resist modifiers, actions and buffs, plus a shared

@@ -1,11 +1,9 @@
-using Assets.MegaScript.Scripts.Core;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static Assets.MegaScript.Scripts.Core.Battle;
 
 /// <summary>
 /// A single battle log entry; a null Side means it is neutral and not colored.

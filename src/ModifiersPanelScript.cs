@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using static Assets.MegaScript.Scripts.Core.Battle;
 
 /// <summary>
 /// Shows one number per damage type, formatted with the string passed to SetFormat.

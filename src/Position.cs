@@ -26,7 +26,7 @@ public struct Position : IEquatable<Position>
         // lands elsewhere.
         Index = (byte)((int)side * 9 + x * 3 + y);
     }
-    public Side.Sides OtherSide => Side == Side.Sides.Left ? Side.Sides.Right : Side.Sides.Left;
+    public Side.Sides OtherSide => Side == global::Side.Sides.Left ? global::Side.Sides.Right : global::Side.Sides.Left;
 
     public override bool Equals(object obj)
     {

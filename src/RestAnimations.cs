@@ -1,4 +1,5 @@
-using Battle;
+using Assets;
+using static Battle;
 using System.Collections;
 using UnityEngine;
 

@@ -166,11 +166,6 @@ public enum Sex
     Female
 }
 
-public interface IStatusBuff
-{
-    BuffStatus Status { get; }
-}
-
 public interface IStatusChanceBuff : IStatusBuff
 {
     int Chance { get; }

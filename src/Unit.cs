@@ -158,7 +158,6 @@ public class Unit
 		switch (oneDamage.Delivery)
 		{
 			case Delivery.Inner:
-			case Delivery.Self:
 				success = true;
 				break;
 

@@ -40,7 +40,7 @@ public class UnitMoveScript2 : MonoBehaviour
             var sprite = Images.GetSprite(unitMove.Unit.Image);
             Image.sprite = sprite;
 
-            if (unitMove.Unit.Position.Side == Side.Sides.Player)
+            if (unitMove.Unit.Position.Side == Side.Sides.Left)
             {
                 Border.color = PlaceScript.GreenColor;
             }

@@ -33,7 +33,7 @@ public class UnitMoveScript : MonoBehaviour
         Sprite.sprite = sprite;
 
         // Player units get a green border; any other side gets red.
-        if (unitMove.Unit.Position.Side == Side.Sides.Player)
+        if (unitMove.Unit.Position.Side == Side.Sides.Left)
             Border.color = Color.green;
         else
             Border.color = Color.red;

@@ -47,7 +47,7 @@ namespace Assets
             }
             else
             {
-                if (Position.Side == Side.Sides.Player)
+                if (Position.Side == Side.Sides.Left)
                     Sprite.color = GreenColor;
                 else
                     Sprite.color = RedColor;
