@@ -223,6 +223,7 @@ public class Battle
         WaitMoveUnit = null;
         AvailableActions = null;
         SelectedAction = null;
+        AvailableTargets = null;
         SelectedTarget = null;
     }
 
@@ -259,6 +260,7 @@ public class Battle
         WaitMoveUnit = null;
         AvailableActions = null;
         SelectedAction = null;
+        AvailableTargets = null;
         SelectedTarget = null;
     }
 
