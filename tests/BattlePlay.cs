@@ -3,44 +3,6 @@ using System.Linq;
 // Plays the battle scene to its end through typed commands, as a user would.
 public static class BattlePlay
 {
-    // Each step: when the end panel shows, stop; else tap an enabled card (a sword strike first,
-    // then anything but a move) and, if places light up, the first lit enemy (else own) place.
-    // Returns the end panel's result line, or null if the battle did not end within maxSteps.
-    public static string ToEnd(int maxSteps = 200)
-    {
-        for (int step = 0; step < maxSteps; step++)
-        {
-            var result = Game.Line("UICanvas/EndBattlePanel/ResultImage");
-            if (result != null)
-            {
-                return result;
-            }
-            var lines = Game.Show().Split('\n');
-            var cards = lines.Where(l => l.StartsWith("Actions/") && l.EndsWith(": [scale 1.2]"))
-                .Select(l => l.Substring(0, l.Length - ": [scale 1.2]".Length))
-                .Select(card => (card, image: lines.FirstOrDefault(l => l.StartsWith(card + "/Canvas/Image: "))?.Split(": ")[1]))
-                .ToList();
-            var pick = cards.FirstOrDefault(c => c.image == "SwordStrike");
-            pick = pick.card != null ? pick : cards.FirstOrDefault(c => c.image != "Move");
-            pick = pick.card != null ? pick : cards.FirstOrDefault();
-            if (pick.card != null)
-            {
-                Game.Do("tap " + pick.card);
-                var lit = Game.Show().Split('\n')
-                    .Where(l => (l.StartsWith("RightSide/") || l.StartsWith("LeftSide/")) && l.EndsWith(": #1414DCC8"))
-                    .Select(l => l.Split(": ")[0])
-                    .OrderBy(p => p.StartsWith("RightSide/") ? 0 : 1)
-                    .FirstOrDefault();
-                if (lit != null)
-                {
-                    Game.Do("tap " + lit);
-                }
-            }
-            Game.Do("wait 1");
-        }
-        return null;
-    }
-
     // A new game, then Hunting at the capital: the battle with the capital's army.
     public static void StartHunt(int seed = 1)
     {
