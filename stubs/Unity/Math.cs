@@ -94,14 +94,12 @@ namespace UnityEngine
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
     }
 
-    // Holds the Euler angles; no rotation maths.
+    // Holds nothing: no rotation maths, and nothing reads a rotation back.
     public struct Quaternion
     {
-        private Vector3 euler;
-
         public static Quaternion identity => default;
 
-        public static Quaternion Euler(float x, float y, float z) => new Quaternion { euler = new Vector3(x, y, z) };
+        public static Quaternion Euler(float x, float y, float z) => default;
     }
 
     public struct Color
