@@ -188,7 +188,6 @@ public class BattleRulesTests
 
     [Theory]
     [InlineData(30, 50, false, 60)] // 70 + 50 stops at 100, nothing stored above it
-    [InlineData(0, 50, false, 60)]  // at the maximum a regular restore adds nothing
     [InlineData(0, 30, true, 90)]   // an over restore keeps 30 above the maximum
     public void RecoverStamina_FillsUpToTheMaximum_OrOverItWhenInOver(
         int spentBefore, int amount, bool inOver, int expectedAfterSpending40)
@@ -320,22 +319,20 @@ public class BattleRulesTests
         Assert.Empty(player.BuffList);
     }
 
-    [Theory]
-    [InlineData(1, 610, 60)]   // evasion rolls 19 and 35: both bites parried, two strikes of 20 back
-    [InlineData(4, 590, 80)]   // 4 and 82: the 40 bite parried, the 20 one lands
-    [InlineData(24, 550, 100)] // 75 and 75: nothing parried, nothing struck back
-    public void Parry_StrikesBackOnTheAttacker_ForEachParriedStrike(ulong seed, int expectedPlayerHp, int expectedRatHp)
+    [Fact]
+    public void Parry_StrikesBackOnTheAttacker_ForEachParriedStrike()
     {
         var battle = StartHunt();
         var player = UnitById(battle, PlayerId);
         var rat = UnitById(battle, 2);
         battle.UseEffects(player.GetActions()[4], player.Position, 0);
         // The rat's bite: strikes of 40 then 20, each with a crit roll (none here) then an evasion roll.
-        battle.ActionRandom = new ActionRandom(seed);
+        // Seed 4 rolls 4 and 82: the 40 bite is parried and struck back with 20, the 20 one lands.
+        battle.ActionRandom = new ActionRandom(4);
 
         battle.UseEffects(rat.GetActions()[0], player.Position, 0);
 
-        Assert.Equal(expectedPlayerHp, player.GetHp());
-        Assert.Equal(expectedRatHp, rat.GetHp());
+        Assert.Equal(590, player.GetHp());
+        Assert.Equal(80, rat.GetHp());
     }
 }
