@@ -212,7 +212,8 @@ public class GlobalMapMainScript : MonoBehaviour
     /// </summary>
     public void ScrollClicked(ScrollScript scroll)
     {
-        if (CheckMainPanelOpened())
+        // The current scroll still closes its own location panel; other map taps wait for panels to close.
+        if (CheckMainPanelOpened() && !(scroll == CurrentPosition && LocationPanel.gameObject.activeSelf))
             return;
 
         if (heroMoving)

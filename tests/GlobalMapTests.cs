@@ -56,7 +56,9 @@ public class GlobalMapTests
 
         Game.Do("tap ScrollCapital");
         Assert.Null(Game.Line("Path/TrianglePrefab(Clone)"));
-        Game.Do("click " + Location + "Close", "tap ScrollGrainField");
+        Game.Do("tap ScrollGrainField");
+        Assert.Null(Game.Line(Location + "Title"));
+        Game.Do("tap ScrollGrainField");
         Assert.Equal("Поля", Game.Line(Location + "Title"));
     }
 
