@@ -34,7 +34,7 @@ public class InventoryScript : MonoBehaviour
     {
         gameObject.SetActive(true);       
         CreateItemsText();
-        DescrText.text = "";
+        ShowEquipment("");
     }
 
     public void Close()

@@ -137,7 +137,9 @@ public class GlobalMapTests
     public void SellWithNothingSellableSelectedIsDisabledAndTheMoneyStays()
     {
         Game.NewGame();
-        Game.Do("click " + Head + "InventoryBtn", "click " + Items + " 0");
+        Game.Do("click " + Head + "InventoryBtn", "click " + Items + " 1", "click " + Head + "InventoryBtn", "click " + Head + "InventoryBtn");
+        Assert.Equal("[disabled]", Game.Line("MainCanvas/Inventory/SellBtn"));
+        Game.Do("click " + Items + " 0");
         Assert.Equal("[disabled]", Game.Line("MainCanvas/Inventory/SellBtn"));
         Assert.Equal("disabled: MainCanvas/Inventory/SellBtn", Game.Do("click MainCanvas/Inventory/SellBtn"));
         Assert.Equal(20, UserData.Money);
