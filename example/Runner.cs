@@ -14,15 +14,19 @@ using UnityEngine.UI;
 public static class Runner
 {
     public const int DefaultSeed = 1;
+    public const int DefaultWidth = 1920;
+    public const int DefaultHeight = 1080;
 
     // Frames between press and release for hold, and between a drag and its end (about 1 s).
     private static readonly int LongFrames = (int)Math.Round(1f / Engine.FrameTime);
 
-    public static void Start(int? seed)
+    // seed: the random seed; width x height: the window's size in pixels.
+    public static void Start(int? seed, int width = DefaultWidth, int height = DefaultHeight)
     {
         // Numbers read and shown the same on every machine.
         CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         Engine.Reset();
+        (Engine.ScreenWidth, Engine.ScreenHeight) = (width, height);
         UnityEngine.Random.InitState(seed ?? DefaultSeed);
         Engine.RegisterScene(0, MainMenuScene.Build);
         Engine.RegisterScene(1, GlobalMapScene.Build);
@@ -202,7 +206,8 @@ public static class Runner
         }
     }
 
-    // "PATH: text sprite state" when the object shows something, else null.
+    // "PATH: text sprite state" when the object shows something, else null; a top object that is not
+    // a canvas also gives its world position, and a camera its size and, when not the whole window, its viewport.
     private static string Describe((Transform t, string path) o)
     {
         var go = o.t.gameObject;
@@ -212,7 +217,9 @@ public static class Runner
         var button = go.GetComponent<Button>();
         var toggle = go.GetComponent<Toggle>();
         var field = go.GetComponent<TMP_InputField>();
+        var camera = go.GetComponent<Camera>();
         var (size, scale) = ((o.t as RectTransform)?.sizeDelta ?? default, o.t.localScale);
+        var (at, rect) = (o.t.position, camera?.rect ?? new Rect(0, 0, 1, 1));
         var parts = new[]
         {
             text?.Replace("\r", "").Replace("\n", " | "),
@@ -224,9 +231,16 @@ public static class Runner
             button != null && !button.interactable ? "[disabled]" : null,
             toggle == null ? null : toggle.isOn ? "[on]" : "[off]",
             field == null ? null : $"[input: {field.text}]",
+            o.t.parent == null && go.GetComponent<Canvas>() == null ? $"[at {Figure(at.x)},{Figure(at.y)}]" : null,
+            camera == null ? null : $"[size {Figure(camera.orthographicSize)}]",
+            rect.x != 0 || rect.y != 0 || rect.width != 1 || rect.height != 1
+                ? $"[rect {Figure(rect.x)},{Figure(rect.y)},{Figure(rect.width)},{Figure(rect.height)}]" : null,
         }.Where(p => !string.IsNullOrEmpty(p)).ToList();
         return parts.Count > 0 ? o.path + ": " + string.Join(" ", parts) : null;
     }
+
+    // Two decimals at most, and 0 for what rounds to it from below.
+    private static string Figure(float value) => value.ToString("0.##") is var text && text == "-0" ? "0" : text;
 
     // A sprite's name, then its colour as #RRGGBBAA when not plain white; nothing when transparent.
     private static string Picture(Sprite sprite, Color c)

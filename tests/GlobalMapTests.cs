@@ -51,8 +51,8 @@ public class GlobalMapTests
         Assert.Equal(Above("ScrollGrainField"), Hero);
         Assert.Null(Game.Line("Path/TrianglePrefab(Clone)"));
         Assert.True(string.CompareOrdinal(Game.Line(Head + "GameTime"), "20:00") > 0);
-        Assert.Equal("NightGlobalMap", Game.Line("NightGlobalMap"));
-        Assert.Null(Game.Line("GlobalMap"));
+        Assert.Equal("NightGlobalMap [at 0,0]", Game.Line("NightGlobalMap"));
+        Assert.Equal("[at 0,0]", Game.Line("GlobalMap"));
 
         Game.Do("tap ScrollCapital");
         Assert.Null(Game.Line("Path/TrianglePrefab(Clone)"));
@@ -189,5 +189,9 @@ public class GlobalMapTests
         Assert.True(camera.transform.position.y > y + 1);
         Assert.Equal(1f, camera.rect.width);
         Assert.Equal(1f, camera.rect.height);
+
+        // A 4:3 window: bars above and below, 12.5 % each.
+        Game.NewGame(width: 1440);
+        Assert.Equal("[at 0,3.5] [size 15] [rect 0,0.13,1,0.75]", Game.Line("Main Camera"));
     }
 }

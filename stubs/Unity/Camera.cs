@@ -9,9 +9,9 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 1920;
+        public static int width => Engine.ScreenWidth;
 
-        public static int height => 1080;
+        public static int height => Engine.ScreenHeight;
     }
 
     public class Camera : Behaviour

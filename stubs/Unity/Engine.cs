@@ -32,6 +32,11 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
+        // The window's size in pixels, which Screen.width and Screen.height return.
+        public static int ScreenWidth { get; set; } = 1920;
+
+        public static int ScreenHeight { get; set; } = 1080;
+
         internal static double Now => FrameCount * (double)FrameTime;
 
         public static void Reset()
