@@ -220,7 +220,8 @@ public class MoveQueueScript : MonoBehaviour
     public void Refresh()
     {
         // Stopping earlier coroutines keeps two refreshes from moving the same items; a stopped
-        // refresh leaves its removed objects undestroyed and previousMoves unchanged.
+        // refresh leaves its removed objects to the next one, and previousMoves already holds the
+        // items it added.
         StopAllCoroutines();
         StartCoroutine(RefreshCoroutine());
     }
@@ -332,6 +333,7 @@ public class MoveQueueScript : MonoBehaviour
 
             // Сохраняем в словарь
             activeMoves[addedMove.QueueId] = newObj;
+            previousMoves.Add(addedMove);
 
             // Анимируем появление к целевой позиции
             StartCoroutine(AnimateMove(newRect, GetYForIndex(newIndex), animationDuration * 0.8f));

@@ -152,6 +152,17 @@ public class BattleTests
         Assert.Equal(enabled, BattlePlay.WaitForTurn());
     }
 
+    [Fact]
+    public void QueueKeepsItsTenEntriesThroughAHuntWithTwoWolves()
+    {
+        Game.NewGame();
+        UserData.MainPlayer.Level = 2;
+        Game.Do("tap ScrollGrainField", "tap ScrollGrainField", "wait 8", "click MainCanvas/LocationPanel/Hunting");
+        Assert.Equal("WinText", BattlePlay.ToEndPreferring("SwordStrike", "Parry", "Dodge", "Rest", "Move"));
+        Game.Do("wait 3");
+        Assert.Equal(10, Game.Show().Split('\n').Count(l => l.StartsWith("UICanvas/QueuePanel/") && l.Contains("/Border: ")));
+    }
+
     [Theory]
     [InlineData("SwordStrike,Parry,Dodge,Rest,Move", "WinText", Rat)]
     [InlineData("Rest,Dodge,Move", "LoseText", "LeftSide/Position01/Unit(Clone)")]
