@@ -15,14 +15,14 @@ public class QuestPanelScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Listeners on "Button" accumulate across calls, so after several quests are shown a press
-    /// starts each of them.
+    /// The listener on "Button" is replaced on each call, so a press starts only the quest shown.
     /// </summary>
     public void ShowStartQuest(Quest quest)
     {
         gameObject.SetActive(true);
         Title.text = quest.Name;
         Description.text = quest.Text;
+        transform.Find("Button").GetComponent<Button>().onClick.RemoveAllListeners();
         transform.Find("Button").GetComponent<Button>().onClick.AddListener(
             () =>
             {

@@ -13,6 +13,8 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => listeners.Add(call);
 
+        public void RemoveAllListeners() => listeners.Clear();
+
         // Calls the listeners in the order they were added.
         public void Invoke()
         {
