@@ -136,7 +136,7 @@ public class GlobalMapMainScript : MonoBehaviour
                 if (UserData.BattleReward.Experience > 0) 
                     StartCoroutine(AddExpCoroutine(UserData.MainPlayer.Experience, UserData.MainPlayer.Level, UserData.BattleReward.Experience));
                 if (UserData.BattleReward.Money > 0)
-                    StartCoroutine(AddMoneyCoroutine(UserData.Money, UserData.BattleReward.Money));
+                    moneyCoroutine = StartCoroutine(AddMoneyCoroutine(UserData.Money, UserData.BattleReward.Money));
                 UserData.AddReward();
                 UserData.CheckQuests();
             }
