@@ -16,6 +16,7 @@ public class BattleAction
     public BattleAction(ActionTemplate template, Equipment equipment)
     {
         Template = template;
+        Equipment = equipment;
 
         // Equipment damages are keyed by damage type. Dictionary.Add throws if the equipment lists
         // the same type twice.
