@@ -64,9 +64,9 @@ public class ActionListScript : MonoBehaviour
             ActionScripts.Add(actionScript);
             CanvasClickScript.Instance.AddAction(actionScript);
             actionScript.SetAction(unitAction);
-            // Centres the row on x = 0 with 2.5 units between cards; for 4 actions x goes -5,
-            // -2.5, 0, 2.5.
-            obj.transform.localPosition = new Vector2(i * 2.5f - actions.Count * 1.25f, 0);
+            // Centres the row on x = 0 with 2.5 units between cards; for 4 actions x goes -3.75,
+            // -1.25, 1.25, 3.75.
+            obj.transform.localPosition = new Vector2(i * 2.5f - (actions.Count - 1) * 1.25f, 0);
             yield return new WaitForSeconds(0.05f);
         }
         for (int i = 0; i < actions.Count; i++)

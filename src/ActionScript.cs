@@ -36,6 +36,12 @@ public class ActionScript : MonoBehaviour
         Glow.material = glowMaterial;
     }
 
+    // The copied material is released with its card.
+    private void OnDestroy()
+    {
+        Destroy(glowMaterial);
+    }
+
     public void SetAction(UnitBattleAction unitAction)
     {
         UnitAction = unitAction;

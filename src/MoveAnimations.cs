@@ -26,9 +26,10 @@ public class MoveAnimations : MonoBehaviour
 
         Vector3 startPosition = placeScript.transform.position;
         Vector3 targetPosition = toPlaceScript.transform.position;
-        // Keeps the unit's own depth so it does not jump in front of or behind other sprites while
-        // moving.
+        // Keeps the unit's own depth from start to end so it does not jump in front of or behind
+        // other sprites while moving.
         targetPosition.z = unitScript.transform.position.z;
+        startPosition.z = targetPosition.z;
 
         float journeyLength = Vector3.Distance(startPosition, targetPosition);
         float startTime = Time.time;

@@ -36,11 +36,11 @@ public class PlayerButtonScript : MonoBehaviour
         if (value)
         {
             // Selection is shown only by scaling the button to 110%.
-            GetComponent<RectTransform>().localScale = new Vector2(1.1f, 1.1f);
+            GetComponent<RectTransform>().localScale = new Vector3(1.1f, 1.1f, 1f);
         }
         else
         {
-            GetComponent<RectTransform>().localScale = Vector2.one;
+            GetComponent<RectTransform>().localScale = Vector3.one;
         }
     }
 }

@@ -67,9 +67,9 @@ public class SelectPlayerScript : MonoBehaviour
         foreach (var btn in SexDict)
         {
             if (btn.Key == sex)
-                btn.Value.GetComponent<RectTransform>().localScale = new Vector2(1.2f, 1.2f);
+                btn.Value.GetComponent<RectTransform>().localScale = new Vector3(1.2f, 1.2f, 1f);
             else
-                btn.Value.GetComponent<RectTransform>().localScale = Vector2.one;
+                btn.Value.GetComponent<RectTransform>().localScale = Vector3.one;
         }
 
         this.Sex = sex;
@@ -80,9 +80,9 @@ public class SelectPlayerScript : MonoBehaviour
         foreach (var btn in ClassDict)
         {
             if (btn.Key == selectClass)
-                btn.Value.GetComponent<RectTransform>().localScale = new Vector2(1.2f, 1.2f);
+                btn.Value.GetComponent<RectTransform>().localScale = new Vector3(1.2f, 1.2f, 1f);
             else
-                btn.Value.GetComponent<RectTransform>().localScale = Vector2.one;
+                btn.Value.GetComponent<RectTransform>().localScale = Vector3.one;
         }
         this.Class = selectClass;
         SelectImage();
