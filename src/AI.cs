@@ -9,7 +9,7 @@ public class AI
     {
         Unit unit = battle.WaitMoveUnit;
 
-        List<Battle.UnitBattleAction> attackActions = battle.AvailableActions.Where(t => IsActionIsAttacking(t)).ToList();
+        List<Battle.UnitBattleAction> attackActions = battle.AvailableActions.Where(t => IsAttackingAction(t)).ToList();
         if (attackActions.Any()) 
         {
             // Attacking actions take priority. The first enabled action that has a damage effect
@@ -31,7 +31,7 @@ public class AI
         }
     }
 
-    private static bool IsActionIsAttacking(Battle.UnitBattleAction action) 
+    private static bool IsAttackingAction(Battle.UnitBattleAction action) 
     {
         if (!action.IsEnabled) 
         {

@@ -315,15 +315,15 @@ public class Battle
         float maxInitiative = infos.Select(t => t.Initiative).Max();
         // Ties are broken by the lowest X, then the lowest Y, then the left side (Side 0), so the
         // order is deterministic and the same on every replay.
-        List<UnitMoveInfo> maxInitiatinveUnits = infos.Where(t => t.Initiative == maxInitiative).ToList();
-        if (maxInitiatinveUnits.Count == 1)
+        List<UnitMoveInfo> maxInitiativeUnits = infos.Where(t => t.Initiative == maxInitiative).ToList();
+        if (maxInitiativeUnits.Count == 1)
         {
-            return units.First(t => t.Id == maxInitiatinveUnits.First().UnitId);
+            return units.First(t => t.Id == maxInitiativeUnits.First().UnitId);
         }
         else
         {
-            int minX = maxInitiatinveUnits.Select(t => t.X).Min();
-            List<UnitMoveInfo> minXUnits = maxInitiatinveUnits.Where(t => t.X == minX).ToList();
+            int minX = maxInitiativeUnits.Select(t => t.X).Min();
+            List<UnitMoveInfo> minXUnits = maxInitiativeUnits.Where(t => t.X == minX).ToList();
             if (minXUnits.Count == 1)
             {
                 return units.First(t => t.Id == minXUnits.First().UnitId);

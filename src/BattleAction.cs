@@ -86,16 +86,16 @@ public class BattleAction
         // effect. They hit the target with modifier 1 at the highest existing order. Example:
         // equipment with types A and B, template uses only A at order 2, so B is added at order 2
         // with its raw equipment value.
-        var lostList = equipmentDamages.Keys.ToList();
-        lostList.RemoveAll(t => usedDamages.Contains(t));
-        var damgeEffects = Effects.OfType<DamageEffect>().ToList();
-        if (damgeEffects.Count > 0)
+        var unusedDamageTypes = equipmentDamages.Keys.ToList();
+        unusedDamageTypes.RemoveAll(t => usedDamages.Contains(t));
+        var damageEffects = Effects.OfType<DamageEffect>().ToList();
+        if (damageEffects.Count > 0)
         {
-            if (lostList.Count > 0)
+            if (unusedDamageTypes.Count > 0)
             {
                 // Max is safe here because the outer check guarantees at least one damage effect.
-                int newOrder = damgeEffects.Select(t => t.Order).Max();
-                foreach (var type in lostList)
+                int newOrder = damageEffects.Select(t => t.Order).Max();
+                foreach (var type in unusedDamageTypes)
                 {
                     DamageEffect nde = new DamageEffect(
                         type,

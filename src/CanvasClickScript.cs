@@ -74,9 +74,9 @@ public class CanvasClickScript : MonoBehaviour, IPointerDownHandler, IPointerUpH
     
     private ActionScript FindActionScript(Vector2 worldPosition)
     {
-        foreach (var place in Actions) {
-            if (place.OverlapPoint(worldPosition)) {
-                return place.GetComponent<ActionScript>();
+        foreach (var action in Actions) {
+            if (action.OverlapPoint(worldPosition)) {
+                return action.GetComponent<ActionScript>();
             }
         }
 

@@ -6,14 +6,14 @@ public class DodgeAnimations : MonoBehaviour
 {
     void Start()
     {
-        AnimationManager.RegisterAnimation("Dodge/Simple", PlaySimplDodgeAnimation);
+        AnimationManager.RegisterAnimation("Dodge/Simple", PlaySimpleDodgeAnimation);
     }
 
     /// <summary>
     /// Applies the effects to the target cell, or to the actor's own cell when no target is given,
     /// then waits half a second before ending the turn.
     /// </summary>
-    private static IEnumerator PlaySimplDodgeAnimation(AnimationDTO dto)
+    private static IEnumerator PlaySimpleDodgeAnimation(AnimationDTO dto)
     {
         PlaceScript placeScript = BattleController.Instance.BattleScript.GetPlace(dto.Unit.Position);
         UnitScript unitScript = placeScript.UnitScript;

@@ -15,7 +15,7 @@ public class GlobalMapMainScript : MonoBehaviour
     /// </summary>
     private SpriteRenderer GlobalMap;
     private SpriteRenderer NightGlobalMap;
-    private Dictionary<LocationId, ScrollScript> LocationScripts = new Dictionary<LocationId, ScrollScript>();
+    private Dictionary<LocationId, ScrollScript> LocationScrolls = new Dictionary<LocationId, ScrollScript>();
     private BezierArrow Path;
     private Transform Hero;
     private LocationScript LocationPanel;
@@ -53,9 +53,9 @@ public class GlobalMapMainScript : MonoBehaviour
     /// <summary>
     /// Throws if the scroll for the current location has not called RegisterScroll yet.
     /// </summary>
-    private ScrollScript CurrentPosition
+    private ScrollScript CurrentScroll
     {
-        get { return LocationScripts[UserData.CurrentLocation.Id]; }
+        get { return LocationScrolls[UserData.CurrentLocation.Id]; }
     }
 
     /// <summary>
@@ -109,17 +109,17 @@ public class GlobalMapMainScript : MonoBehaviour
     /// </summary>
     public void RegisterScroll(ScrollScript script)
     {
-        LocationScripts[script.LocationId] = script;
+        LocationScrolls[script.LocationId] = script;
     }
 
     /// <summary>
-    /// Waits one frame so every ScrollScript can register in its own Start before CurrentPosition
+    /// Waits one frame so every ScrollScript can register in its own Start before CurrentScroll
     /// is read.
     /// </summary>
     IEnumerator AfterAllStarts()
     {
         yield return null;
-        Vector3 scrollPos = CurrentPosition.transform.position;
+        Vector3 scrollPos = CurrentScroll.transform.position;
         // The hero stands 3.5 units above the scroll pin; MoveHeroCoroutine uses the same offset.
         Hero.transform.position = new Vector3(scrollPos.x, scrollPos.y + 3.5f, -10);
         CameraHandler.CenterOnHero(Hero);
@@ -213,13 +213,13 @@ public class GlobalMapMainScript : MonoBehaviour
     public void ScrollClicked(ScrollScript scroll)
     {
         // The current scroll still closes its own location panel; other map taps wait for panels to close.
-        if (CheckMainPanelOpened() && !(scroll == CurrentPosition && LocationPanel.gameObject.activeSelf))
+        if (CheckMainPanelOpened() && !(scroll == CurrentScroll && LocationPanel.gameObject.activeSelf))
             return;
 
         if (heroMoving)
             return;
 
-        if (scroll == CurrentPosition)
+        if (scroll == CurrentScroll)
         {
             if (LocationPanel.gameObject.activeSelf)
                 LocationPanel.Close();
@@ -234,7 +234,7 @@ public class GlobalMapMainScript : MonoBehaviour
         {
             CloseAllPanels();
             TargetLocation = scroll.Location;
-            Path.DrawBezierLine(CurrentPosition.transform, scroll.transform);
+            Path.DrawBezierLine(CurrentScroll.transform, scroll.transform);
         }
         else
         {

@@ -57,10 +57,10 @@ public class GlobalStatsScript : MonoBehaviour
         for (int i = 0; i < UserData.Team.Count; i++)
         {
             var player = UserData.Team[i];
-            var playerBtnObj1 = Instantiate(prefab, Players);
-            var btn1 = playerBtnObj1.GetComponent<PlayerButtonScript>();
-            PlayersButtons.Add(btn1);
-            btn1.Set(player, i, ClickOnPlayerButton);
+            var memberBtnObj = Instantiate(prefab, Players);
+            var memberBtn = memberBtnObj.GetComponent<PlayerButtonScript>();
+            PlayersButtons.Add(memberBtn);
+            memberBtn.Set(player, i, ClickOnPlayerButton);
         }
     }
 

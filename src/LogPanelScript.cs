@@ -64,7 +64,8 @@ public class LogPanelScript : MonoBehaviour {
             .Where(t => levels.Contains(t.Level))
             .Select(t => 
             {
-                // Left side is green and right side pink, the same colors ColorTag and CP use.
+                // Left side is green and right side pink, the same colors ColorTag and ColorBySide
+                // use.
                 if (t.Side == Side.Sides.Left)
                 {
                     return $"<color=green>{t.Message}</color>";
@@ -189,10 +190,10 @@ public class LogPanelScript : MonoBehaviour {
         }
         else 
         {
-            result.Add("Главная цель: " + CP(mainTarget.Position.Side, $"{mainTarget.Name} {mainTarget.Position}"));
+            result.Add("Главная цель: " + ColorBySide(mainTarget.Position.Side, $"{mainTarget.Name} {mainTarget.Position}"));
             if (extraTargets.Count > 0)
             {
-                result.Add("Дополнительные цели: " + string.Join(';', extraTargets.Select(t => CP(t.Position.Side, $"{t.Name} {t.Position}"))));
+                result.Add("Дополнительные цели: " + string.Join(';', extraTargets.Select(t => ColorBySide(t.Position.Side, $"{t.Name} {t.Position}"))));
             }
             // The amplifier comes from the acting unit for the damage's type, next to the final
             // value already in oneDamage.
@@ -259,7 +260,7 @@ public class LogPanelScript : MonoBehaviour {
     /// Wraps text in its side's color and closes the tag, unlike ColorTag, which leaves the closing
     /// tag to the caller.
     /// </summary>
-    private static string CP(Side.Sides side, string text) 
+    private static string ColorBySide(Side.Sides side, string text) 
     {
         if (side == Side.Sides.Left)
         {

@@ -10,7 +10,7 @@ public class PlayerButtonScript : MonoBehaviour
     /// pos -1 puts the button at x=-570; otherwise x=-400+pos*170, so team members 0, 1 and 2 sit
     /// at -400, -230 and -60.
     /// </summary>
-    public void Set(Player player, int pos, System.Action<PlayerButtonScript> clickScript)
+    public void Set(Player player, int pos, System.Action<PlayerButtonScript> onClick)
     {
         this.Player = player;
         if (pos == -1)
@@ -27,7 +27,7 @@ public class PlayerButtonScript : MonoBehaviour
         GetComponent<Button>().onClick.AddListener(
             () =>
             {
-                clickScript.Invoke(this);
+                onClick.Invoke(this);
             });
     }
 

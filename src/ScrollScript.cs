@@ -9,9 +9,9 @@ public class ScrollScript : MonoBehaviour
 
     TextMeshProUGUI Text;
     Transform P1;
-    GameObject P1Quest;
+    GameObject NewQuestMarker;
     Transform P2;
-    GameObject P2Quest;
+    GameObject EndedQuestMarker;
 
     /// <summary>
     /// Location must be looked up in Awake, because Start and the QuestChanged callback both read
@@ -44,19 +44,19 @@ public class ScrollScript : MonoBehaviour
     {
         if (Location.AvailableQuests.Count > 0)
         {
-            if (P1Quest == null)
+            if (NewQuestMarker == null)
             {
                 var prefab = Resources.Load<GameObject>("Global/Prefabs/Quest");
-                P1Quest = Instantiate(prefab, P1);
-                P1Quest.transform.localPosition = Vector3.zero;
+                NewQuestMarker = Instantiate(prefab, P1);
+                NewQuestMarker.transform.localPosition = Vector3.zero;
             }
         }
         else
         {
-            if (P1Quest != null)
+            if (NewQuestMarker != null)
             {
-                Destroy(P1Quest);
-                P1Quest = null;
+                Destroy(NewQuestMarker);
+                NewQuestMarker = null;
             }
         }
 
@@ -69,55 +69,55 @@ public class ScrollScript : MonoBehaviour
                 p = P2;
                 // A finished-quest marker still sitting in the slot it no longer belongs in is
                 // destroyed here and rebuilt in the right one below.
-                if (P2Quest != null && P2Quest.transform.parent == P1)
+                if (EndedQuestMarker != null && EndedQuestMarker.transform.parent == P1)
                 {
-                    Destroy(P2Quest);
-                    P2Quest = null;
+                    Destroy(EndedQuestMarker);
+                    EndedQuestMarker = null;
                 }
             }
             else
             {
                 p = P1;
-                if (P2Quest != null && P2Quest.transform.parent == P2)
+                if (EndedQuestMarker != null && EndedQuestMarker.transform.parent == P2)
                 {
-                    Destroy(P2Quest);
-                    P2Quest = null;
+                    Destroy(EndedQuestMarker);
+                    EndedQuestMarker = null;
                 }
             }
 
-            if (P2Quest == null)
+            if (EndedQuestMarker == null)
             {
                 var prefab = Resources.Load<GameObject>("Global/Prefabs/QuestEnd");
-                P2Quest = Instantiate(prefab, p);
-                P2Quest.transform.localPosition = Vector3.zero;
+                EndedQuestMarker = Instantiate(prefab, p);
+                EndedQuestMarker.transform.localPosition = Vector3.zero;
             }
-            else if (P2Quest.transform.parent != p)
+            else if (EndedQuestMarker.transform.parent != p)
             {
-                P2Quest.transform.SetParent(p);
-                P2Quest.transform.localPosition = Vector3.zero;
+                EndedQuestMarker.transform.SetParent(p);
+                EndedQuestMarker.transform.localPosition = Vector3.zero;
             }
         }
         else
         {
-            if (P2Quest != null)
+            if (EndedQuestMarker != null)
             {
-                Destroy(P2Quest);
-                P2Quest = null;
+                Destroy(EndedQuestMarker);
+                EndedQuestMarker = null;
             }
         }
 
         // Both checks after this point repeat placements the branches above already make, covering
         // any marker left in the wrong slot.
-        if (Location.AvailableQuests.Count == 0 && Location.EndedQuests.Count > 0 && P2Quest != null && P2Quest.transform.parent == P2)
+        if (Location.AvailableQuests.Count == 0 && Location.EndedQuests.Count > 0 && EndedQuestMarker != null && EndedQuestMarker.transform.parent == P2)
         {
-            P2Quest.transform.SetParent(P1);
-            P2Quest.transform.localPosition = Vector3.zero;
+            EndedQuestMarker.transform.SetParent(P1);
+            EndedQuestMarker.transform.localPosition = Vector3.zero;
         }
 
-        if (Location.AvailableQuests.Count > 0 && Location.EndedQuests.Count == 0 && P1Quest != null && P1Quest.transform.parent != P1)
+        if (Location.AvailableQuests.Count > 0 && Location.EndedQuests.Count == 0 && NewQuestMarker != null && NewQuestMarker.transform.parent != P1)
         {
-            P1Quest.transform.SetParent(P1);
-            P1Quest.transform.localPosition = Vector3.zero;
+            NewQuestMarker.transform.SetParent(P1);
+            NewQuestMarker.transform.localPosition = Vector3.zero;
         }
     }
 

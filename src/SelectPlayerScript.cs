@@ -92,20 +92,20 @@ public class SelectPlayerScript : MonoBehaviour
     {
         // With a sex/class pair outside the four branches this stays empty, and the load path ends
         // at the folder name.
-        string Image = "";
+        string imageName = "";
 
         if (Sex == Sex.Male && Class == Class.Knight)
-            Image = "Knight";
+            imageName = "Knight";
         else if (Sex == Sex.Male && Class == Class.Mage)
-            Image = "Mage";
+            imageName = "Mage";
         else if (Sex == Sex.Female && Class == Class.Knight)
-            Image = "KnightF";
+            imageName = "KnightF";
         else if (Sex == Sex.Female && Class == Class.Mage)
-            Image = "MageF";
+            imageName = "MageF";
         
         // Sprite names must match files under a Resources/Images/Units/Human folder; if none
         // matches, the portrait sprite becomes null.
-        PlayerImage.sprite = Resources.Load<Sprite>("Images/Units/Human/" + Image);
+        PlayerImage.sprite = Resources.Load<Sprite>("Images/Units/Human/" + imageName);
     }
 
     private void StartGame()

@@ -94,17 +94,17 @@ public class Side
     {
         for (int i = 0; i < 3; i++)
         {
-            List<byte> LineInfos = new List<byte>();
+            List<byte> lineUnitIds = new List<byte>();
             for (int k = 0; k < 3; k++)
             {
                 if (Field[i, k].FieldInfo != FieldInfos.Free)
                 {
-                    LineInfos.Add(Field[i, k].UnitId);
+                    lineUnitIds.Add(Field[i, k].UnitId);
                 }
             }
-            if (LineInfos.Count > 0)
+            if (lineUnitIds.Count > 0)
             {
-                return Units.Values.Where(t => LineInfos.Contains(t.Id)).Select(t => t.Position).ToList();
+                return Units.Values.Where(t => lineUnitIds.Contains(t.Id)).Select(t => t.Position).ToList();
             }
         }
         throw new Exception("По идее не должно не быть элементов первого ряда");

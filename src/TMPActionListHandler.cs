@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 /// </summary>
 public class TMPActionListHandler : MonoBehaviour, IPointerClickHandler
 {
-    private TMPro.TextMeshProUGUI TMPro;
+    private TMPro.TextMeshProUGUI Text;
 
     private Unit Unit;
 
@@ -20,7 +20,7 @@ public class TMPActionListHandler : MonoBehaviour, IPointerClickHandler
     private Dictionary<int, bool> ActionStates;
     private void Awake()
     {
-        TMPro = GetComponent<TMPro.TextMeshProUGUI>();
+        Text = GetComponent<TMPro.TextMeshProUGUI>();
     }
 
     public void SetUnit(Unit unit) 
@@ -57,16 +57,16 @@ public class TMPActionListHandler : MonoBehaviour, IPointerClickHandler
                 list.Add($"Описание3");
             }
         }
-        TMPro.text = string.Join('\n', list);
+        Text.text = string.Join('\n', list);
     }
 
     public void OnPointerClick(PointerEventData eventData)
     {
         // The index found is into linkInfo; -1 means the click missed every link.
-        var charIndex = global::TMPro.TMP_TextUtilities.FindIntersectingLink(TMPro, Input.mousePosition, Camera.main);
-        if (charIndex != -1)
+        var linkIndex = TMPro.TMP_TextUtilities.FindIntersectingLink(Text, Input.mousePosition, Camera.main);
+        if (linkIndex != -1)
         {
-            var linkInfo = TMPro.textInfo.linkInfo[charIndex];
+            var linkInfo = Text.textInfo.linkInfo[linkIndex];
 
             var linkId = linkInfo.GetLinkID();
 

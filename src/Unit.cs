@@ -321,15 +321,15 @@ public class Unit
 		// A resist of 0.25 against 10 damage gives ceil(7.5) = 8; rounding up keeps even small
 		// hits at no less than 1 unless the resist reaches 1.
 		int finalValue = Mathf.CeilToInt(oneDamage.Value * (1 - GetResist(oneDamage.DamageType)));
-		var unit_OneDamage = new OneDamage(oneDamage.DamageType, finalValue, oneDamage.Delivery);
+		var resistedDamage = new OneDamage(oneDamage.DamageType, finalValue, oneDamage.Delivery);
 		
 		int oldHp = GetHp();
 		// The delta is not clamped here, so overkill accumulates below zero, while GetHp still
 		// reports 0.
 		hpDelta -= finalValue;
-		LogPanelScript.RecieveDamage(this, unit_OneDamage, oldHp, GetHp());
+		LogPanelScript.RecieveDamage(this, resistedDamage, oldHp, GetHp());
 		HealthChange?.Invoke(GetHp());
-		TakeDamageAction?.Invoke(unit_OneDamage);
+		TakeDamageAction?.Invoke(resistedDamage);
 	}
 
 	private int maxStaminaBase = 100;
@@ -360,8 +360,8 @@ public class Unit
 
 		// Keeps the current hp fraction: at 50/100, a new maximum of 150 gives ceil(75) = 75 hp,
 		// so the delta becomes -75.
-		double percentHpDelta = (double)(Math.Clamp(oldMaxHp + hpDelta, 0, oldMaxHp)) / oldMaxHp;
-		int newCurrentHp = (int)Math.Ceiling(newMaxHp * percentHpDelta);
+		double hpFraction = (double)(Math.Clamp(oldMaxHp + hpDelta, 0, oldMaxHp)) / oldMaxHp;
+		int newCurrentHp = (int)Math.Ceiling(newMaxHp * hpFraction);
 		hpDelta = newCurrentHp - newMaxHp;
 	}
 	
