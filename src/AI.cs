@@ -7,8 +7,6 @@ public class AI
 
     public static void SelectMove(Battle battle)
     {
-        Unit unit = battle.WaitMoveUnit;
-
         List<Battle.UnitBattleAction> attackActions = battle.AvailableActions.Where(t => IsAttackingAction(t)).ToList();
         if (attackActions.Any()) 
         {
@@ -19,8 +17,7 @@ public class AI
         else 
         {
             // This throws if no action is enabled at all.
-            Battle.UnitBattleAction selectedAction = battle.AvailableActions.First(t => t.IsEnabled);
-            battle.SelectedAction = selectedAction;
+            battle.SelectedAction = battle.AvailableActions.First(t => t.IsEnabled);
         }
         battle.CreateUnitActionAvailableTargets();
         // AvailableTargets is null for self-targeted actions. It is never null-checked for

@@ -48,8 +48,7 @@ public class ActionScript : MonoBehaviour
         // Without a template image the card keeps the prefab's sprite and colours.
         if (!string.IsNullOrEmpty(unitAction.Action.Template.Image))
         {
-            Sprite imageBack = Images.GetSprite(unitAction.Action.Template.Image);
-            Image.sprite = imageBack;
+            Image.sprite = Images.GetSprite(unitAction.Action.Template.Image);
             Image.color = Color.white;
             Glow.color = Color.white;
         }

@@ -60,9 +60,8 @@ public class BattleAction
                     if(power > 0)
                         usedDamages.Add(usedDamageType);
 
-                    DamageEffect de = new DamageEffect(usedDamageType, value, damageEffect.Area,
-                        damageEffect.Delivery, damageEffect.ExtraTargetModifier, damageEffect.Order);
-                    Effects.Add(de);
+                    Effects.Add(new DamageEffect(usedDamageType, value, damageEffect.Area,
+                        damageEffect.Delivery, damageEffect.ExtraTargetModifier, damageEffect.Order));
                     break;
                 case ActionTemplate.TemplateBuffEffect buffEffect:
                     Effects.Add(new BuffEffect(buffEffect, equipment));
@@ -97,15 +96,14 @@ public class BattleAction
                 int newOrder = damageEffects.Select(t => t.Order).Max();
                 foreach (var type in unusedDamageTypes)
                 {
-                    DamageEffect nde = new DamageEffect(
+                    Effects.Add(new DamageEffect(
                         type,
                         equipmentDamages[type].Value,
                         Area.Target,
                         equipmentDamages[type].Delivery,
                         1,
                         newOrder
-                    );
-                    Effects.Add(nde);
+                    ));
                 }
             }
         }

@@ -350,8 +350,7 @@ public class GlobalMapMainScript : MonoBehaviour
     private void SetStartTime()
     {
         GameTime.text = UserData.GameTime.ToString("HH:mm");
-        bool isDay = UserData.GameTime.Hour >= 6 && UserData.GameTime.Hour < 20;
-        IsDay = isDay;
+        IsDay = UserData.GameTime.Hour >= 6 && UserData.GameTime.Hour < 20;
         if (IsDay)
         {
             GlobalMap.color = Color.white;
@@ -516,7 +515,7 @@ public class GlobalMapMainScript : MonoBehaviour
                 int maxExp = Formula.GetLevelExperience(currentLevel);
                 PlayerExp.text = $"{displayExp}/{maxExp}";
                 // 290 is the width of a full bar; 30 is its height.
-                float width = ((float)displayExp / (float)maxExp) * 290f;
+                float width = ((float)displayExp / maxExp) * 290f;
                 PlayerExpImg.rectTransform.sizeDelta = new Vector2(width, 30f);
                 PlayerLevel.text = currentLevel.ToString();
 
@@ -546,7 +545,7 @@ public class GlobalMapMainScript : MonoBehaviour
         PlayerName.text = UserData.MainPlayer.Name;
         PlayerLevel.text = UserData.MainPlayer.Level.ToString();
         PlayerExp.text = $"{UserData.MainPlayer.Experience}/{Formula.GetLevelExperience(UserData.MainPlayer.Level)}";
-        float width = ((float)UserData.MainPlayer.Experience / (float)Formula.GetLevelExperience(UserData.MainPlayer.Level)) * 290;
+        float width = ((float)UserData.MainPlayer.Experience / Formula.GetLevelExperience(UserData.MainPlayer.Level)) * 290;
         PlayerExpImg.rectTransform.sizeDelta = new Vector2(width, 30f);
         Money.text = UserData.Money.ToString();
         // Drops the first path segment of the image path: "a/b/c" becomes "b/c", loaded under

@@ -59,7 +59,7 @@ public class LogPanelScript : MonoBehaviour {
     {
         // Reads the level from each toggle's object name, so a renamed toggle makes Enum.Parse
         // throw.
-        var levels = Buttons.Values.Where(t => t.isOn).Select(t => (LogLevel)Enum.Parse(typeof(LogLevel), t.name.ToString())).ToList();
+        var levels = Buttons.Values.Where(t => t.isOn).Select(t => (LogLevel)Enum.Parse(typeof(LogLevel), t.name)).ToList();
         var items = BattleController.Instance.Battle.Logs
             .Where(t => levels.Contains(t.Level))
             .Select(t => 

@@ -45,6 +45,6 @@ public class PoisonDeBuff : IBuff, IInstantBuff
         // Damage is dealt before decay. Power.Value / 2 is integer division, so 7 deals 7, then
         // becomes 3.
         unit.TakeDirectDamage(Power);
-        Power = new OneDamage(Power.DamageType, Mathf.CeilToInt(Power.Value / 2), Power.Delivery);
+        Power = new OneDamage(Power.DamageType, Power.Value / 2, Power.Delivery);
     }
 }

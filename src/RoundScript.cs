@@ -10,9 +10,7 @@ public class RoundScript : MonoBehaviour
     {
         var canvas = transform.Find("Canvas");
 
-        var roundNumber = canvas.transform.Find("RoundText");
-
-        RoundText = roundNumber.GetComponent<TextMeshProUGUI>();
+        RoundText = canvas.transform.Find("RoundText").GetComponent<TextMeshProUGUI>();
         // Blank until the first SetRound call.
         RoundText.text = "";
     }

@@ -122,7 +122,6 @@ public class Texts
     /// </summary>
     public static string GetDamageEffectText(DamageEffect damageEffect, Unit unit)
     {
-        string text = "";
         OneDamage oneDamage = new OneDamage(damageEffect.DamageType, Formula.CalcActionOneDamage(damageEffect, unit), damageEffect.Delivery);
         // Secondary-target damage is derived from the already computed main value, so a unit's
         // modifiers reach both numbers.
@@ -158,7 +157,7 @@ public class Texts
                     
             // An area without a case yields an empty description rather than throwing.
             default:
-                return text;
+                return "";
         }
     }
 }

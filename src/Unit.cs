@@ -136,8 +136,7 @@ public class Unit
 		BuffChangedAction.Invoke();
 		// The speed cost is charged after buff ticks, so MoveSpeedCost sees the buffs as they
 		// stand after this move.
-		int SpeedCost = Formula.MoveSpeedCost(this);
-		SpentSpeed += SpeedCost;
+		SpentSpeed += Formula.MoveSpeedCost(this);
 		MovesInRound += 1;
 	}
 

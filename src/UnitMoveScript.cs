@@ -29,8 +29,7 @@ public class UnitMoveScript : MonoBehaviour
     public void SetUnitMove(MoveQueueScript.UnitMove unitMove)
     {
         // Loads the sprite from Resources by the unit's image name on every call.
-        var sprite = Resources.Load<Sprite>("Images/" + unitMove.Unit.Image);
-        Sprite.sprite = sprite;
+        Sprite.sprite = Resources.Load<Sprite>("Images/" + unitMove.Unit.Image);
 
         // Player units get a green border; any other side gets red.
         if (unitMove.Unit.Position.Side == Side.Sides.Left)

@@ -37,8 +37,7 @@ public class UnitMoveScript2 : MonoBehaviour
         // Если это ход юнита
         if (IsUnit)
         {
-            var sprite = Images.GetSprite(unitMove.Unit.Image);
-            Image.sprite = sprite;
+            Image.sprite = Images.GetSprite(unitMove.Unit.Image);
 
             if (unitMove.Unit.Position.Side == Side.Sides.Left)
             {
