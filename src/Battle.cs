@@ -339,7 +339,7 @@ public class Battle
                 else
                 {
                     // This throws if the remaining tie contains no left-side unit.
-                    return units.First(t => t.Id == minYUnits.First(a => a.Side == 0).UnitId);
+                    return units.First(t => t.Id == minYUnits.First(a => a.Side == (int)Side.Sides.Left).UnitId);
                 }
             }
         }

@@ -29,13 +29,13 @@ public class CameraDragHandler : MonoBehaviour, IDragHandler, IBeginDragHandler,
     private LayerMask clickableLayer = 1 << 6;
 
     /// <summary>
-    /// Starting at size 15, which equals minZoom, puts the bounds at their minZoom-end values.
+    /// Starting at minZoom puts the bounds at their minZoom-end values.
     /// </summary>
     void Start()
     {
         mainCamera = Camera.main;
     
-        mainCamera.orthographicSize = 15f;
+        mainCamera.orthographicSize = minZoom;
 
         targetPosition = mainCamera.transform.position;
     }
